@@ -12,7 +12,8 @@ using KNmPhoexBD.ServiceReference;
 
 namespace AppServer
 {
-    [ServiceBehavior(InstanceContextMode = InstanceContextMode.PerSession)]
+    // Mono hands a plain FaultException's text on to the client only with exception details on.
+    [ServiceBehavior(InstanceContextMode = InstanceContextMode.PerSession, IncludeExceptionDetailInFaults = true)]
     public class AppService : IAppService
     {
         /// <summary>Rows kept per provider name, shared by all sessions.</summary>
