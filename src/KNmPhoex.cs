@@ -324,13 +324,13 @@ public class KNmPhoex : IKNmPhoex, Midas.IAppServer, IDisposable
        {
            p_data_out = 0;
            p_txtError = e.Message;
-            return 0;
+            return 1;
        }
         catch(TimeoutException e)
         {
             p_data_out = 0;
             p_txtError = e.Message;
-            return 0;
+            return 1;
         }
         catch (Exception e) {
             throw new System.Runtime.InteropServices.COMException(e.Message);

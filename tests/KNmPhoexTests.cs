@@ -52,6 +52,10 @@ public class KNmPhoexTests : IDisposable
         Assert.Equal(1, Login(" "));
         Assert.Empty((object[])dataOut);
         Assert.Contains("refused", error);
+
+        host.Close();
+        Assert.Equal(1, Login("juan"));
+        Assert.NotEmpty(error);
     }
 
     [Fact]
