@@ -69,14 +69,10 @@ public class KNmPhoex : IKNmPhoex, Midas.IAppServer, IDisposable
               if (retorno == null) { return DBNull.Value; }
               else { return retorno; }
         }
-       catch(TimeoutException)
+       catch(TimeoutException w)
        {
-              // A timeout is retried the same way. An update that reached the server before the
-              // timeout may therefore be applied twice.
-              InicializaServer();
-              retorno = com.AS_ApplyUpdates(ProviderName, Delta, MaxErrors, out ErrorCount, ref OwnerData);
-            if (retorno == null) { return DBNull.Value; }
-            else { return retorno; }
+              // A timeout is not retried: the update may have reached the server already.
+              throw new System.Runtime.InteropServices.COMException(w.GetType().FullName + Message);
        }
         catch(Exception e){
              throw new System.Runtime.InteropServices.COMException(e.GetType().FullName + e.Message); 

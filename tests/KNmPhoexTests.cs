@@ -2,8 +2,11 @@ using System;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
+using System.Reflection;
 using System.Runtime.InteropServices;
 using System.ServiceModel;
+using System.Threading;
+using System.Threading.Tasks;
 using AppServer;
 using KNmPhoexBD;
 using Xunit;
@@ -131,6 +134,26 @@ public class KNmPhoexTests : IDisposable
         Assert.Equal(new object[] { "" }, server.AS_DataRequest(provider, DBNull.Value));
         Assert.Equal("r1", server.AS_RowRequest(provider, "r1", 1, ref owner));
         server.AS_Execute(provider, "update products", ref sqlParams, ref owner);
+    }
+
+    [Fact]
+    public void AS_ApplyUpdates_is_not_resent_when_the_reply_times_out()
+    {
+        Login("juan");
+        string provider = "slow" + hostPort;
+        object owner = null, sqlParams = "";
+        int errors, count;
+        ((IContextChannel)typeof(KNmPhoex).GetField("com", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(server)).OperationTimeout = TimeSpan.FromSeconds(1);
+        object rows = typeof(AppService).GetField("Rows", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+        ManualResetEvent held = new ManualResetEvent(false);
+        Task holder = Task.Run(() => { lock (rows) { held.Set(); Thread.Sleep(3000); } });
+        held.WaitOne();
+        Assert.Throws<COMException>(() => server.AS_ApplyUpdates(provider, new object[] { "r1" }, 0, out errors, ref owner));
+        holder.Wait();
+        server.Set_Appserver(hostPort, Name);
+        Login("juan");
+        server.AS_GetRecords(provider, -1, out count, 0, "", ref sqlParams, ref owner);
+        Assert.Equal(1, count);
     }
 
     [Fact]
