@@ -286,8 +286,8 @@ public class KNmPhoex : IKNmPhoex, Midas.IAppServer, IDisposable
     public void Set_Appserver(String valueA, String valueB) {
         g_valueA = valueA;
         g_valueB = valueB;
-        // Replaces the channel without closing the old one. Dispose only ever closes the current
-        // channel.
+        // Aborts the old channel, which a reconnect finds faulted, before replacing it.
+        if (com != null) { ((IClientChannel)com).Abort(); }
         com = new ServiceWrapper<IAppService>(valueA, valueB).Channel;
 }
 

@@ -150,6 +150,9 @@ public class KNmPhoexTests : IDisposable
         held.WaitOne();
         Assert.Throws<COMException>(() => server.AS_ApplyUpdates(provider, new object[] { "r1" }, 0, out errors, ref owner));
         holder.Wait();
+        // Mono's host takes no new session while it still sends a reply on a channel that the
+        // client drops, so the late reply is let through before the login the message asks for.
+        Thread.Sleep(1000);
         server.Set_Appserver(hostPort, Name);
         Login("juan");
         server.AS_GetRecords(provider, -1, out count, 0, "", ref sqlParams, ref owner);
