@@ -99,9 +99,8 @@ public class KNmPhoex : IKNmPhoex, Midas.IAppServer, IDisposable
         Object Retorno;
         try{
                 Retorno = com.AS_GetRecords(ProviderName, Count, out RecsOut, Options, CommandText,ref valUsar, ref OwnerData);
-                // Params is reset to an empty string after every successful call, so the caller
-                // never gets back the values the service returned through valUsar.
-                Params = "";
+                // Params gets back the values the service returned through valUsar.
+                Params = valUsar;
                 return Retorno;
         }
         catch (FaultException e)
@@ -112,14 +111,14 @@ public class KNmPhoex : IKNmPhoex, Midas.IAppServer, IDisposable
         {
               InicializaServer();
               Retorno = com.AS_GetRecords(ProviderName, Count, out RecsOut, Options, CommandText,ref valUsar, ref OwnerData);
-              Params = "";
+              Params = valUsar;
               return Retorno;
         }
         catch(TimeoutException)
         {
               InicializaServer();
               Retorno = com.AS_GetRecords(ProviderName, Count, out RecsOut, Options, CommandText,ref valUsar, ref OwnerData);
-              Params = "";
+              Params = valUsar;
               return Retorno;
         }
         catch (Exception e)

@@ -128,7 +128,7 @@ public class KNmPhoexTests : IDisposable
         Assert.Equal(0, errors);
         Assert.Equal(new object[] { "r1", "r2" }, server.AS_GetRecords(provider, -1, out count, 0, null, ref sqlParams, ref owner));
         Assert.Equal(2, count);
-        Assert.Equal("", sqlParams);
+        Assert.Equal(new object[] { "x" }, sqlParams);
         Assert.Contains(provider, ((string)server.AS_GetProviderNames()).Split('|'));
         Assert.Equal(new object[] { provider }, server.AS_GetParams(provider, ref owner));
         Assert.Equal(new object[] { "" }, server.AS_DataRequest(provider, DBNull.Value));
