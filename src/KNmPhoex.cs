@@ -285,7 +285,7 @@ public class KNmPhoex : IKNmPhoex, Midas.IAppServer, IDisposable
     public void Set_Appserver(String valueA, String valueB) {
         g_valueA = valueA;
         g_valueB = valueB;
-        // Aborts the old channel, which a reconnect finds faulted, before replacing it.
+        // Aborts the channel it replaces, faulted or not, so none is left open.
         if (com != null) { ((IClientChannel)com).Abort(); }
         com = new ServiceWrapper<IAppService>(valueA, valueB).Channel;
 }
