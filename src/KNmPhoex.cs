@@ -1,5 +1,4 @@
 using System;
-using System.Net.Mail;
 using System.ServiceModel;
 using System.Runtime.InteropServices;
 using KNmPhoexBD.ServiceReference;
