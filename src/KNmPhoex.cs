@@ -472,8 +472,7 @@ public class KNmPhoex : IKNmPhoex, Midas.IAppServer, IDisposable
             // The cast sits inside the try, so a value that is not an object[] reaches COM through
             // the general catch, with the type name of InvalidCastException in the message.
             Object[] valUsar = (Object[])pDataIN;
-            Int32 valRetorna = com.GenerarRMT(valUsar);
-            return valRetorna;
+            return com.GenerarRMT(valUsar);
         }
         catch (FaultException e)
         {
