@@ -87,9 +87,7 @@ public class KNmPhoex : IKNmPhoex, Midas.IAppServer, IDisposable
       
         if (Params is DBNull) { Params = ""; }
         object[] valUsar;
-        // The DBNull test cannot fail here, because DBNull was already replaced above; only the
-        // array type check matters.
-        if (Params is object[] && !(Params is DBNull))
+        if (Params is object[])
         {
             valUsar = (object[])Params;
         }else{
